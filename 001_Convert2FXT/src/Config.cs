@@ -62,12 +62,11 @@ namespace Convert2FXT
        }
 
        /// <summary>
-       /// Writes to a different file name than Instance reads, so saved settings are not picked up
-       /// by a later Reload.
+       /// Writes the file that Instance reads, so a later Reload picks the saved settings up.
        /// </summary>
        public void Save()
        {
-           using (StreamWriter sw = new StreamWriter(Path.Combine(System.Windows.Forms.Application.StartupPath, "MtImportConfignew.xml")))
+           using (StreamWriter sw = new StreamWriter(Path.Combine(System.Windows.Forms.Application.StartupPath, "MtImportConfig.xml")))
            {
                XmlSerializer serializer = new XmlSerializer(typeof(Config));
                serializer.Serialize(sw, instance);

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using System.IO.IsolatedStorage;
 using System.Management;
-using com.elvifen.db;
 namespace DataClient
 {
     public class FileNameInfo

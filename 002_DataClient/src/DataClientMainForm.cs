@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using AppInput;
 using Convert2FXT;
 using DataClient.Properties;
-using ForexTester.BrokerFileFormat;
 
 namespace DataClient
 {
@@ -168,6 +167,11 @@ namespace DataClient
         }
         public void ShowFileInfo(DataFileInfo dataFileInfo)
         {
+            var row = GetFileRow(dataFileInfo.FilePath);
+            ExtractRowTag(row).State = FileDownloadingState.Error;
+            UpdateRowState(row);
+            ChangeMode();
+            Log(dataFileInfo.State);
         }
         /// <summary>
         /// Runs on a worker thread; only the broker list is fetched here, the combo box is filled

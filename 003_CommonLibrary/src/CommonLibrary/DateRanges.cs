@@ -92,9 +92,9 @@ namespace CommonLibrary
 
                     dateCurrent = monthfinal.AddDays(1);
 
-                    // Compares month numbers only, so whole months are added while the current
-                    // month number is below dateTo's.
-                    while (dateCurrent.Month < dateTo.Month)
+                    // Whole months are added while the current month is before dateTo's; a start in
+                    // December that runs to the year's end adds none of the next year's months.
+                    while (dateCurrent < dateTo && dateCurrent.Month < dateTo.Month)
                     {
                         AddMonth(dateCurrent);
 

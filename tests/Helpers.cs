@@ -1,0 +1,56 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// Answers every request on a loopback port with the same text.
+    /// </summary>
+    internal sealed class CannedServer : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+
+        public int Port { get; private set; }
+
+        public CannedServer(string answer)
+        {
+            Port = FreePort();
+            _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", Port));
+            _listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = _listener.GetContext();
+                        byte[] body = Encoding.UTF8.GetBytes(answer);
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                    // The listener was closed.
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}
