@@ -16,12 +16,7 @@ namespace Tests
         private static Processor NewProcessor(int port, List<DataFileInfo> failures)
         {
             Common.ServerHost = string.Format("http://127.0.0.1:{0}/", port);
-            int workers, completionPorts;
-            ThreadPool.GetMaxThreads(out workers, out completionPorts);
-            var processor = new Processor(null, info => { lock (failures) failures.Add(info); });
-            // Processor caps the whole process's thread pool, whose threads also run this test runner.
-            ThreadPool.SetMaxThreads(workers, completionPorts);
-            return processor;
+            return new Processor(null, info => { lock (failures) failures.Add(info); });
         }
 
         [Fact]

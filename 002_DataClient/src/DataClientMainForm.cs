@@ -792,13 +792,13 @@ namespace DataClient
         }
         private DataGridViewRow AddRow(string filename, FileDownloadingState state)
         {
-            // AddRow assumes the new row is the last one, so FillFilenameInfo and the Tag lookup
-            // below use LastRowIndex; any sort order or insert elsewhere in the grid would make
-            // them write to another row.
-            InvokeInUI(() => dgvFiles.Rows.Add());
+            // FillFilenameInfo and the Tag lookup below use the index of the row added here, so
+            // downloads that add rows at the same time each fill their own row.
+            var index = 0;
+            InvokeInUI(() => index = dgvFiles.Rows.Add());
             var filenameInfo = GetDataFileInfo(filename, state);
-            FillFilenameInfo(filenameInfo, LastRowIndex);
-            var row = dgvFiles.Rows[LastRowIndex];
+            FillFilenameInfo(filenameInfo, index);
+            var row = dgvFiles.Rows[index];
             // The Tag is set only after the cells are filled, and UpdateRowState reads it next;
             // without the Tag the State cell and row color stay unset, and FindRow,
             // DonloadingFiles and RemoveRowsOfMissingFiles skip the row.

@@ -32,9 +32,9 @@ namespace DataClient
         public string ServiceLvlName { get; set; }
         public Processor(Logger logMethod, ShowerFileInfo showerFileInfoMethod)
         {
-            // These pool limits apply to the whole process, not only to this instance's downloads.
+            // This pool limit applies to the whole process. No maximum is set: under Mono a blocking
+            // download finishes on another pool thread, so a full capped pool would never complete.
             ThreadPool.SetMinThreads(1, 1);
-            ThreadPool.SetMaxThreads(3, 3);
             BrokerList = new List<Broker>();
             Dates = new DateRanges();
             UsrKey = "";
