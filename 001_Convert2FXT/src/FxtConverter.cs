@@ -79,8 +79,9 @@ namespace Convert2FXT
             {
                 for (int i = 3; i < fields.Length && (dataType == DataTypes.Ticks || i < 7); i++)
                 {
-                    int dot = fields[i].IndexOf('.');
-                    if (dot >= 0) digits = Math.Max(digits, fields[i].Trim().Length - dot - 1);
+                    string price = fields[i].Trim();
+                    int dot = price.IndexOf('.');
+                    if (dot >= 0) digits = Math.Max(digits, price.Length - dot - 1);
                 }
             });
             double point = Math.Pow(10, -digits);

@@ -780,16 +780,6 @@ namespace DataClient
                 SetRowColor(row);
             }
         }
-        private int LastRowIndex
-        {
-            get
-            {
-                var index = dgvFiles.Rows.Count - 1;
-                // An empty grid gives 0, not -1.
-                if (index < 0) return 0;
-                return index;
-            }
-        }
         private DataGridViewRow AddRow(string filename, FileDownloadingState state)
         {
             // FillFilenameInfo and the Tag lookup below use the index of the row added here, so
