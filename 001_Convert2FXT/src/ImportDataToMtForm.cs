@@ -926,6 +926,7 @@ namespace Convert2FXT
 
     private void MtFoldersUc1MtFolderValidChanged(bool isMtFolderValid)
     {
+      if (isMtFolderValid) Config.Instance.MtFolderPath = mtFoldersUc1.SelectedMtFolder;
       if (isMtFolderValid)
         RefreshSymbols();
       ChangeButtonImportState();
