@@ -24,9 +24,7 @@ namespace Tests
 
         internal static string WriteDataFile(string rows, string name = "EURUSD_20240201.txt")
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string file = Path.Combine(folder, name);
+            string file = Path.Combine(TempFolder.Create(), name);
             File.WriteAllText(file, rows);
             return file;
         }

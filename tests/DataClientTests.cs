@@ -60,8 +60,7 @@ namespace Tests
             feed.Start(port);
             try
             {
-                folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
+                folder = TempFolder.Create();
                 var processor = NewProcessor(port, failures);
                 var downloaded = new List<string>();
                 processor.FileDownloadingStateChanged += (path, state, message) =>

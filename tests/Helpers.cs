@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -6,6 +7,19 @@ using System.Threading;
 
 namespace Tests
 {
+    internal static class TempFolder
+    {
+        /// <summary>
+        /// A new empty folder under the temp path.
+        /// </summary>
+        public static string Create()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+
     /// <summary>
     /// Answers every request on a loopback port with the same text.
     /// </summary>

@@ -10,17 +10,10 @@ namespace Tests
 {
     public class TerminalTests
     {
-        private static string NewFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         [Fact]
         public void FlushSettingsWritesTheHelpersChartWithItsExpertAndInputs()
         {
-            string folder = NewFolder();
+            string folder = TempFolder.Create();
             Directory.CreateDirectory(Path.Combine(folder, "profiles", "default"));
             File.WriteAllText(Path.Combine(folder, "profiles", "default", "chart01.chr"), "<chart>\nsymbol=EURUSD\nperiod=60\n</chart>\n");
 
@@ -52,7 +45,7 @@ namespace Tests
         [Fact]
         public void MtHistoryPathIsTheNewestServerFolderOrNothing()
         {
-            string folder = NewFolder();
+            string folder = TempFolder.Create();
             Assert.Equal("", Terminal.MtHistoryPath(folder));
             Directory.CreateDirectory(Path.Combine(folder, "history"));
             Assert.Equal("", Terminal.MtHistoryPath(folder));
@@ -68,7 +61,7 @@ namespace Tests
         [Fact]
         public void MtFoldersUcTellsWhetherTheFolderHoldsTerminalExe()
         {
-            string terminalFolder = NewFolder();
+            string terminalFolder = TempFolder.Create();
             File.WriteAllText(Path.Combine(terminalFolder, "terminal.exe"), "");
             var changes = new List<bool>();
             using (var folders = new MtFoldersUc())
@@ -76,7 +69,7 @@ namespace Tests
                 folders.MtFolderValidChanged += changes.Add;
                 folders.Text = terminalFolder;
                 Assert.True(folders.IsMtFolderValid);
-                folders.Text = NewFolder();
+                folders.Text = TempFolder.Create();
                 Assert.False(folders.IsMtFolderValid);
             }
             Assert.Equal(new[] { true, false }, changes);
