@@ -27,6 +27,9 @@ namespace Tests
                 "Day 20231229-20231229", "Day 20231230-20231230", "Day 20231231-20231231", "Mounth 20240101-20240131",
                 "Day 20240201-20240201", "Day 20240202-20240202"
             }, Split(new DateTime(2023, 12, 29), new DateTime(2024, 2, 2)));
+            // Ending on 2 December gives that year's months and days, not the whole year.
+            Assert.Equal(new[] { "Mounth 20241101-20241130", "Day 20241201-20241201", "Day 20241202-20241202" },
+                Split(new DateTime(2023, 12, 30), new DateTime(2024, 12, 2)).Skip(12));
         }
 
         [Fact]

@@ -197,10 +197,10 @@ namespace CommonLibrary
 
 
                     dateyearfinal = dateCurrent.AddMonths(-1);
-                    // A whole year is added only when dateCurrent is 1 January, dateTo falls in
+                    // A whole year is added only when dateCurrent is 1 January, dateTo is 31
                     // December, and dateCurrent is before dateTo; otherwise the remainder goes to
                     // GetMonth.
-                    if (dateyearfinal.Year != dateCurrent.Year && dateTo.AddMonths(1).Year != dateTo.Year && dateCurrent < dateTo)
+                    if (dateyearfinal.Year != dateCurrent.Year && dateTo.AddDays(1).Year != dateTo.Year && dateCurrent < dateTo)
                     {
 
                         AddYear(dateCurrent);
