@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Convert2FXT;
+using ForexTesterSoftware.Lib.UserControls;
 using Xunit;
 
 namespace Tests
@@ -177,6 +179,72 @@ namespace Tests
         {
             string file = FxtConverterTests.WriteDataFile("EURUSD,20240130,101500,1.27010,1.27020,9\n");
             Assert.ThrowsAny<Exception>(() => InputFileInfo.GetInputFileInfo(file));
+        }
+    }
+
+    public class ImportDataToMtFormTests
+    {
+        /// <summary>
+        /// A terminal folder with the stand-in terminal, the helper expert from an earlier import and one server's
+        /// history folder.
+        /// </summary>
+        private static string TerminalFolder()
+        {
+            string mt4 = TempFolder.Create();
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "terminal.exe"), Path.Combine(mt4, "terminal.exe"));
+            Directory.CreateDirectory(Path.Combine(mt4, "MQL4", "Files"));
+            Directory.CreateDirectory(Path.Combine(mt4, "MQL4", "Experts"));
+            File.WriteAllText(Path.Combine(mt4, "MQL4", "Experts", "FXTConverterHelper.ex4"), "");
+            Directory.CreateDirectory(Path.Combine(mt4, "history", "DemoServer"));
+            return mt4;
+        }
+
+        /// <summary>
+        /// The dialog as To MT shows it on a one-minute file, with the terminal folder given.
+        /// </summary>
+        private static ImportDataToMtForm ShowDialogOn(string mt4)
+        {
+            var form = new ImportDataToMtForm(FxtConverterTests.WriteDataFile("EURUSD,20240201,000000,1.1005,1.1020,1.1001,1.1015,4\n"));
+            form.Show();
+            Application.DoEvents();
+            ((MtFoldersUc)form.Controls.Find("mtFoldersUc1", true)[0]).Text = mt4;
+            return form;
+        }
+
+        private static void Call(ImportDataToMtForm form, string method, params object[] arguments)
+        {
+            typeof(ImportDataToMtForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, arguments);
+        }
+
+        [Fact]
+        public void HistoryFileThatCannotBeReplacedCancelsTheImport()
+        {
+            string mt4 = TerminalFolder();
+            Directory.CreateDirectory(Path.Combine(mt4, "history", "DemoServer", "EURUSD1.hst"));
+            using (var form = ShowDialogOn(mt4))
+            using (var closer = new DialogCloser(form))
+            {
+                // As the import thread runs it.
+                Call(form, "ConvertToFxt");
+                // "Cant move files into your Metatrader.", then the cancel message.
+                Assert.Equal(2, closer.Closed);
+            }
+        }
+
+        [Fact]
+        public void CancelledWaitForTheHelpersInfoFileStartsNoConversion()
+        {
+            string mt4 = TerminalFolder();
+            // The helper can't write its info file where a folder has that name: the stand-in terminal prints its
+            // exception, and the dialog waits 20 seconds for the file before it asks to retry.
+            Directory.CreateDirectory(Path.Combine(mt4, "MQL4", "Files", "MT4Info.dat"));
+            using (var form = ShowDialogOn(mt4))
+            using (var closer = new DialogCloser(form))
+            {
+                Call(form, "BtnStartConvertClick", null, EventArgs.Empty);
+                Assert.False(form.Controls.Find("progressBar1", true)[0].Visible);
+                Assert.True(form.Controls.Find("btnStartConvert", true)[0].Enabled);
+            }
         }
     }
 }

@@ -1,9 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+// The dialogs' tests show forms, and several tests share the service address and the settings.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -17,6 +23,36 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
+        }
+    }
+
+    /// <summary>
+    /// Cancels each dialog that opens while it runs, as a user would, and counts them; the kept form and the wait
+    /// dialog, which closes itself, stay.
+    /// </summary>
+    internal sealed class DialogCloser : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
+
+        public int Closed { get; private set; }
+
+        public DialogCloser(Form kept = null)
+        {
+            _timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (form == kept || !form.Visible || form is DataClient.WaitDialog) continue;
+                    form.DialogResult = DialogResult.Cancel;
+                    Closed++;
+                }
+            };
+            _timer.Start();
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
         }
     }
 

@@ -69,7 +69,7 @@ namespace Convert2FXT
            using (StreamWriter sw = new StreamWriter(Path.Combine(System.Windows.Forms.Application.StartupPath, "MtImportConfig.xml")))
            {
                XmlSerializer serializer = new XmlSerializer(typeof(Config));
-               serializer.Serialize(sw, instance);
+               serializer.Serialize(sw, this);
            }
        }
    }

@@ -48,7 +48,7 @@ namespace Convert2FXT
       // 
       // openFileDialog1
       // 
-      this.openFileDialog1.Filter = "\"Zip files|*.zip|Text files|*.txt|All files|*.*\"";
+      this.openFileDialog1.Filter = "Zip files|*.zip|Text files|*.txt|All files|*.*";
       // 
       // lbFolderInfo
       // 

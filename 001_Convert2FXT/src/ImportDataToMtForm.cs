@@ -192,7 +192,7 @@ namespace Convert2FXT
       catch(Exception ex)
       {
         Logger.Instance.LogEasy(ex.Message);
-        throw;
+        return false;
       }
     }
 
@@ -204,7 +204,7 @@ namespace Convert2FXT
       if (!Directory.Exists(destFolder)) Directory.CreateDirectory(destFolder);
 
       // Every standard timeframe file is moved in turn. MoveFile returns true even when a source
-      // file is absent and throws on I/O errors, so this chain only stops early by exception.
+      // file is absent and false on I/O errors, which stops this chain.
       if (MoveFile(symbol + "1.hst", sourceFolder, destFolder))
         if (MoveFile(symbol + "5.hst", sourceFolder, destFolder))
           if (MoveFile(symbol + "15.hst", sourceFolder, destFolder))
@@ -260,9 +260,8 @@ namespace Convert2FXT
             if (Path.GetExtension(filename.ToLower()) == ".txt")
             {
               var currentDir = Path.GetDirectoryName(zipFileInput);
-              FileStream fs = new FileStream(Path.Combine(currentDir, filename), FileMode.Create);
-              entry.Extract(fs);
-              fs.Close();
+              using (FileStream fs = new FileStream(Path.Combine(currentDir, filename), FileMode.Create))
+                entry.Extract(fs);
               return Path.Combine(currentDir, filename);
             }
           }
@@ -325,7 +324,7 @@ namespace Convert2FXT
         }
         catch(Exception)
         {
-          
+          _convertFileName = filename;
         }
         progressBar1.Visible = false;
       }
@@ -434,8 +433,7 @@ namespace Convert2FXT
                 
                 for (int i = 0; i < nSymbolsForRead; i++)
                 {
-                  // The name field is null-padded to 12 chars. GetCorrectSymbol throws if there is
-                  // no null in the field, and the catch below then drops every symbol read so far.
+                  // The name field is null-padded to 12 chars; a 12-char name has no null.
                   string symbol = GetCorrectSymbol(new string(reader.ReadChars(12)));
                   symbols.Add(symbol);
                   reader.BaseStream.Seek(periodSize, SeekOrigin.Current);
@@ -455,9 +453,9 @@ namespace Convert2FXT
 
     private string GetCorrectSymbol(string incorrectSymbol)
     {
-      // Keeps the text before the first null. IndexOf returns -1 when there is none, and Substring
-      // then throws ArgumentOutOfRangeException.
-      return incorrectSymbol.Substring(0, incorrectSymbol.IndexOf('\0'));
+      // Keeps the text before the first null, or the whole text when there is none.
+      int end = incorrectSymbol.IndexOf('\0');
+      return end < 0 ? incorrectSymbol : incorrectSymbol.Substring(0, end);
     }
 
     private void RefreshSymbols()
@@ -492,7 +490,7 @@ namespace Convert2FXT
         if (PatchExecute())
         {
           SetProgress(100);
-          toolStripStatusLabel1.Text = "All data were imported.";
+          Invoke((Action)(() => toolStripStatusLabel1.Text = "All data were imported."));
           SetProgressVisible(false);
           MessageBox.Show("Now you can run a test with imported data.");
         }
@@ -514,7 +512,7 @@ namespace Convert2FXT
     
     private void ConverterChangesInfoMessage(string message)
     {
-        toolStripStatusLabel1.Text = message;
+        Invoke((Action)(() => toolStripStatusLabel1.Text = message));
     }
 
     private void ConverterTickProgress(int percent)
@@ -607,7 +605,7 @@ namespace Convert2FXT
     private void LaunchTerminalWithExpert(FXTConverterHelperExpert expert)
     {
       if (TerminalIsRunning) MessageBox.Show("We need to restart your Metatrader terminal, please save your work in it and press OK.");
-      toolStripStatusLabel1.Text = "Launching MetaTrader...";
+      Invoke((Action)(() => toolStripStatusLabel1.Text = "Launching MetaTrader..."));
       var mt4 = new Terminal(TerminalPath);
       var chart = mt4.CreateNewChart("FxtConverterHelper.chr");
       chart.Expert = (Expert)expert;
@@ -737,8 +735,7 @@ namespace Convert2FXT
       get
       {
         string terminalExecFile = Path.Combine(TerminalPath, "terminal.exe");
-        // The first process whose module cannot be read (access denied or 32/64-bit mismatch) ends
-        // the scan and reports not running.
+        // Processes whose module cannot be read (access denied or 32/64-bit mismatch) are skipped.
         foreach (Process p in Process.GetProcesses())
         {
           try
@@ -749,7 +746,7 @@ namespace Convert2FXT
           }
           catch(Exception)
           {
-            return false;
+            continue;
           }
         }
         return false;
@@ -855,6 +852,7 @@ namespace Convert2FXT
         if (!CreateMtInfoFile())
         {
           CancelConverting();
+          return;
         }
       }
       if (CheckExpertFile())

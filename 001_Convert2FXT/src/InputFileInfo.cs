@@ -26,7 +26,7 @@ namespace Convert2FXT
 
             using (StreamReader sr = new StreamReader(filename))
             {
-                firstRow = sr.ReadLine(); 
+                firstRow = sr.ReadLine() ?? ""; 
             }
             DataType = GetFileDataType(firstRow);
 
@@ -49,18 +49,18 @@ namespace Convert2FXT
             using (StreamReader sr = new StreamReader(FileName))
             {
                 int i = 0; 
+                string row;
                 try
                 {
-                    // Loops 101 times but divides by 100; ReadLine past the end returns null,
-                    // which concatenates as nothing.
-                    while (i <= readRows)
+                    // Reads up to 101 lines and divides by the number read.
+                    while (i <= readRows && (row = sr.ReadLine()) != null)
                     {
-                        rows += sr.ReadLine();
+                        rows += row;
                         ++i;
                     }
                     // If the average line is under one character this divides by zero and the
                     // catch returns the lines read so far.
-                    return (int)(fileSize / (rows.Length / readRows)); 
+                    return (int)(fileSize / (rows.Length / i)); 
                 }
                 catch (Exception)
                 {
