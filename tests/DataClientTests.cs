@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using CommonLibrary;
 using DataClient;
+using DataClient.Properties;
 using Feed;
 using Ionic.Zip;
 using Xunit;
@@ -127,6 +130,46 @@ namespace Tests
             var failure = Assert.Single(failures);
             Assert.Equal(Path.Combine(folder, "DemoBroker__GBPUSD__Tick__20240130__20240202.zip"), failure.FilePath);
             Assert.StartsWith("ERROR: ", failure.State);
+        }
+    }
+
+    public class DataClientMainFormTests
+    {
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void FirstStartWithTheServerDownAsksForTheKeyAndStillOpens()
+        {
+            Settings.Default.Key = "";
+            Common.ServerHost = string.Format("http://127.0.0.1:{0}/", CannedServer.FreePort());
+            using (var closer = new DialogCloser())
+            using (new DataClientMainForm())
+            {
+                // Activate, then the message that the server could not be reached.
+                Assert.Equal(2, closer.Closed);
+            }
+        }
+
+        [Fact]
+        public void SymbolBeginningAfterThePreviousOnesEndBoundsBothPickers()
+        {
+            Settings.Default.Key = "key";
+            using (var server = new CannedServer("B1;1;EURUSD;1;20240101;20240131\r\nB1;1;LATEUSD;2;20240601;20240603\r\n"))
+            using (var form = new DataClientMainForm())
+            {
+                Common.ServerHost = string.Format("http://127.0.0.1:{0}/", server.Port);
+                typeof(DataClientMainForm).GetMethod("Connect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+                Find<ComboBox>(form, "cbxBroker").SelectedIndex = 0;
+                Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 0;
+                Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 1;
+
+                foreach (var picker in new[] { Find<DateTimePicker>(form, "dateStartPicker"), Find<DateTimePicker>(form, "dateEndPicker") })
+                    Assert.Equal(new[] { new DateTime(2024, 6, 1), new DateTime(2024, 6, 3) }, new[] { picker.MinDate, picker.MaxDate });
+            }
+            Settings.Default.Key = "";
         }
     }
 }

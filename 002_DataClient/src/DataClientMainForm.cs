@@ -193,7 +193,7 @@ namespace DataClient
             {
                 cbxBroker.Items.Add(b.Name);
             }
-            Log("Connected");
+            Log(e.Error == null ? "Connected" : "ERROR : " + e.Error.Message);
             btnConnect.Text = "Refresh";
             gpbDates.Enabled = true;
             btnConnect.Enabled = true;
@@ -225,6 +225,8 @@ namespace DataClient
                 // ShowDialog blocks here with a modal wait dialog until the worker completes and
                 // closes it.
                 _wd.ShowDialog();
+                _wd.Dispose();
+                _backWorker.Dispose();
             }
             catch (Exception ex)
             {
@@ -401,10 +403,14 @@ namespace DataClient
             if (indexBroker > -1 && indexSymbol > -1)
             {
                 var symbol = _processor.BrokerList[indexBroker].SymbolList[indexSymbol];
+                // Each MaxDate is lifted first, so a BeginDate after the previous symbol's EndDate
+                // is not refused as a MinDate above MaxDate.
+                dateStartPicker.MaxDate = DateTimePicker.MaximumDateTime;
                 dateStartPicker.MinDate = symbol.BeginDate;
                 // The symbol's BeginDate and EndDate bound both pickers, so the start and end
                 // dates stay inside the range the broker offers for this symbol.
                 dateStartPicker.MaxDate = symbol.EndDate;
+                dateEndPicker.MaxDate = DateTimePicker.MaximumDateTime;
                 dateEndPicker.MinDate = dateStartPicker.MinDate;
                 dateEndPicker.MaxDate = dateStartPicker.MaxDate;
                 // When a symbol has no tick data, tick is unchecked and minute data is forced on,
@@ -446,6 +452,7 @@ namespace DataClient
 
         private void BtnOptionsClick(object sender, EventArgs e)
         {
+            var outputDir = Settings.Default.OutputDir;
             using (Options frmOptions = new Options())
             {
                 frmOptions.ShowDialog();
@@ -454,6 +461,8 @@ namespace DataClient
             // the mode and the file table are all refreshed afterwards.
             UpdateSettingsByServiceType();
             ChangeMode();
+            // Rows of another output folder are dropped, so the new folder's files are listed.
+            if (outputDir != Settings.Default.OutputDir) dgvFiles.Rows.Clear();
             RefreshFileTable();
         }
 
@@ -473,8 +482,7 @@ namespace DataClient
             }
             // The key may have been changed in the dialog, so it is passed to the processor again
             // before the account information is fetched.
-            _processor.UsrKey = Settings.Default.Key;
-            txtUsrLvl.Text = _processor.GetAdditionalInfo();
+            UpdateSettingsByServiceType();
             Connect();
             ChangeMode();
         }
@@ -561,8 +569,10 @@ namespace DataClient
         }
         private static void ImportDataToMt(string filePath)
         {
-            var frm = new ImportDataToMtForm(filePath);
-            frm.ShowDialog();
+            using (var frm = new ImportDataToMtForm(filePath))
+            {
+                frm.ShowDialog();
+            }
         }
         private void DeleteFileFromTable(string filePath)
         {
@@ -628,10 +638,8 @@ namespace DataClient
                     var files = Directory.GetFiles(Settings.Default.OutputDir);
                     foreach (var file in files)
                     {
-                        // Only names containing digits followed by any single character and "zip"
-                        // are listed. The match is not anchored, so it can also hit the folder
-                        // part of the path.
-                        if (!string.IsNullOrEmpty(Regex.Match(file, "[0-9]+.zip").Value))
+                        // Only names ending in digits and ".zip" are listed.
+                        if (!string.IsNullOrEmpty(Regex.Match(file, @"[0-9]+\.zip$").Value))
                         {
                             AddRow(file, FileDownloadingState.Downloaded);
                         }
