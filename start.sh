@@ -15,4 +15,4 @@ mono stubs/feed/bin/Release/net48/feed.exe 8780 &
 feed=$!
 trap 'kill $feed' EXIT
 export MONO_IOMAP=all http_proxy=http://127.0.0.1:8780 PATH="$PWD/stubs:$PATH"
-mono 002_DataClient/bin/Release/net48/DataClient.exe
+mono DataClient/bin/Release/net48/DataClient.exe
