@@ -112,7 +112,7 @@ namespace Convert2FXT
         mtFoldersUc1.Enabled = enabled;
         cbSymbolsForTest.Enabled = enabled;
         // Spread only applies to tick data, so the spread option is never re-enabled for M1 files.
-        if (lbDataType.Text == "Ticks data")
+        if (lbDataType.Text == Consts.LabelDataTypeTicks)
         {
           rbUseRealSpread.Enabled = enabled;
         }
@@ -174,7 +174,7 @@ namespace Convert2FXT
                 // shutdown.
                 if (timeOut > 500 || timeOut == 0)
                 {
-                  MessageBox.Show("We need to close your Metatrader terminal, please save your work in it and press OK.");
+                  MessageBox.Show(Consts.MessageCloseTerminalMt);
                   Terminal.ShutDown(TerminalPath);
                   timeOut = 0;
                 }
@@ -269,8 +269,7 @@ namespace Convert2FXT
       }
       catch(ZipException)
       {
-        MessageBox.Show(
-          "Sorry, cannot unzip file. It seems that the file is corrupted, please try to delete this file and download it again");
+        MessageBox.Show(Consts.MessageCantUnzipFile);
         // Closing the form on a corrupt archive ends the whole session. The null return leaves
         // _convertFileName null.
         Close();
@@ -291,7 +290,7 @@ namespace Convert2FXT
         if (progressBar1.Value < percent)
         {
           progressBar1.Value =(int)percent;
-          toolStripStatusLabel1.Text = string.Format("Unzipping file {0} %...", percent);
+          toolStripStatusLabel1.Text = string.Format(Consts.UnzipingPercentStringFormat, percent);
         }
       }
       // Extraction runs on the UI thread, so this pumps messages to let the bar and label repaint.
@@ -490,9 +489,9 @@ namespace Convert2FXT
         if (PatchExecute())
         {
           SetProgress(100);
-          Invoke((Action)(() => toolStripStatusLabel1.Text = "All data were imported."));
+          Invoke((Action)(() => toolStripStatusLabel1.Text = Consts.StateAllDataWasConvertedMessage));
           SetProgressVisible(false);
-          MessageBox.Show("Now you can run a test with imported data.");
+          MessageBox.Show(Consts.MessageCanTesting);
         }
       }
       else
@@ -526,7 +525,7 @@ namespace Convert2FXT
     {
       SetProgress(0);
       DeleteFxtPatchResultFile();
-      MessageBox.Show("Data import cancelled. Note that you have to re-import data if you wish to test your EA with these data.");
+      MessageBox.Show(Consts.MessageDataImportCanceled);
       ChangeMode(ProgramModes.Preparing);
       SetProgressVisible(false);
     }
@@ -565,7 +564,7 @@ namespace Convert2FXT
     {
       get
       {
-        return "FXTConverterHelper";
+        return Consts.ConverterExpertName;
       }
     }
 
@@ -575,7 +574,7 @@ namespace Convert2FXT
       {
         FXTConverterHelperExpert expert = GetExpertHeader();
         LaunchTerminalWithExpert(expert);
-        if (!WaitForAFile_WithInfo(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), "MT4Info.dat"), 20))
+        if (!WaitForAFile_WithInfo(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), Consts.MtInfoFile), 20))
         {
           CancelConverting();
           return false;
@@ -592,7 +591,7 @@ namespace Convert2FXT
       // The old result file is deleted first, so the wait below only succeeds on a fresh
       // FXTpatch.fix written by this run.
       LaunchTerminalWithExpert(patch);
-      if (!WaitForAFile_WithInfo(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), "FXTpatch.fix"), 20))
+      if (!WaitForAFile_WithInfo(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), Consts.FxtPatchFile), 20))
       {
         CancelConverting();
         return false;
@@ -604,10 +603,10 @@ namespace Convert2FXT
 
     private void LaunchTerminalWithExpert(FXTConverterHelperExpert expert)
     {
-      if (TerminalIsRunning) MessageBox.Show("We need to restart your Metatrader terminal, please save your work in it and press OK.");
-      Invoke((Action)(() => toolStripStatusLabel1.Text = "Launching MetaTrader..."));
+      if (TerminalIsRunning) MessageBox.Show(Consts.MessageRestartMt);
+      Invoke((Action)(() => toolStripStatusLabel1.Text = Consts.StateLaunchingMetatrader));
       var mt4 = new Terminal(TerminalPath);
-      var chart = mt4.CreateNewChart("FxtConverterHelper.chr");
+      var chart = mt4.CreateNewChart(Consts.ConverterChartFileName);
       chart.Expert = (Expert)expert;
       chart.Symbol = mt4.GetSymbolFromDefaultChart();
       chart.Period = 1;
@@ -622,7 +621,7 @@ namespace Convert2FXT
       FXTConverterHelperExpert expertForMtInfo = new FXTConverterHelperExpert(ConverterExpertName);
       expertForMtInfo.GetHeader = true;
       expertForMtInfo.Patch = false;
-      expertForMtInfo.GetHeaderFilename = "MT4Info.dat";
+      expertForMtInfo.GetHeaderFilename = Consts.MtInfoFile;
       expert = expertForMtInfo;
       return expert;
     }
@@ -657,7 +656,7 @@ namespace Convert2FXT
         }
         else
         {
-          MessageBox.Show(string.Format("Cannot find expert file ({0}).", ConverterExpertFilePath));
+          MessageBox.Show(string.Format(Consts.MessageCantFindExpert, ConverterExpertFilePath));
           CancelConverting();
           return false;
         }
@@ -680,7 +679,7 @@ namespace Convert2FXT
       {
         // Falls back to the first line of MT4Info.dat, which the helper expert writes. This throws
         // if that file is missing.
-        using (StreamReader file = new StreamReader(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), "MT4Info.dat")))
+        using (StreamReader file = new StreamReader(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), Consts.MtInfoFile)))
         {
           string line = file.ReadLine();
           if (!string.IsNullOrEmpty(line))
@@ -704,7 +703,7 @@ namespace Convert2FXT
 
     private void DeleteFxtPatchResultFile()
     {
-      File.Delete(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), "FXTpatch.fix"));
+      File.Delete(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath), Consts.FxtPatchFile));
     }
 
     private static bool WaitForAFile_WithInfo(string fileName, int timeOutInSec = 5)
@@ -720,7 +719,7 @@ namespace Convert2FXT
         }
         else
         {
-          if (MessageBox.Show("Please enable experts in the MetaTrader terminal, wait until you see red message on chart and press Retry", "Check your terminal", MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+          if (MessageBox.Show(Consts.MessageMtRunExpert, Consts.MtRunExpertCaption, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
           {
             return false;
           }
@@ -770,7 +769,7 @@ namespace Convert2FXT
       get
       {
         // Converter output folder under the executable's folder.
-        return Path.Combine(Application.StartupPath, @"Data\");
+        return Path.Combine(Application.StartupPath, Consts.DataPath);
       }
     }
 
@@ -819,10 +818,10 @@ namespace Convert2FXT
     private void ShowDataType(DataTypes dataTypes)
     {
       if (dataTypes == DataTypes.M1)
-        lbDataType.Text = "1 minute data";
+        lbDataType.Text = Consts.LabelDataType1Minute;
       else
       if (dataTypes == DataTypes.Ticks)
-        lbDataType.Text = "Ticks data";
+        lbDataType.Text = Consts.LabelDataTypeTicks;
     }
 
     private void BtnLoadFileClick(object sender, EventArgs e)
@@ -845,7 +844,7 @@ namespace Convert2FXT
     {
       ChangeMode(ProgramModes.Importing);
       if (!File.Exists(Path.Combine(Terminal.MtExpertsFilesPath(TerminalPath),
-                   "MT4Info.dat")))
+                   Consts.MtInfoFile)))
       { 
         // The helper expert writes MT4Info.dat with the terminal build. It is created once per
         // terminal folder, before conversion.
@@ -865,13 +864,13 @@ namespace Convert2FXT
 
         // This path is relative to the current directory, which may differ from the DataPath used
         // by MoveTo.
-        if (!Directory.Exists(@"Data\")) Directory.CreateDirectory(@"Data\");
+        if (!Directory.Exists(Consts.DataPath)) Directory.CreateDirectory(Consts.DataPath);
         
         SetProgress(10);
 
         if (TerminalIsRunning) 
         {
-          MessageBox.Show("We need to restart your Metatrader terminal, please save your work in it and press OK.");
+          MessageBox.Show(Consts.MessageRestartMt);
           Terminal.ShutDown(TerminalPath);
         }
         // Conversion runs off the UI thread. Callbacks reach the controls through the Invoke-based
@@ -888,9 +887,7 @@ namespace Convert2FXT
 
     private void Form1_Load(object sender, EventArgs e)
     {
-      lbMtInfo.Text =
-        "Unfortunately MT4 does not allow to use both floating spread and volumes data in strategy tester, " +
-        "you can only choose one of these options.";
+      lbMtInfo.Text = Consts.LabelMtInfoMessage;
 
       mtFoldersUc1.Text = Config.Instance.MtFolderPath;
       

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using AppInput;
+using ClientCommon;
 using Convert2FXT;
 using DataClient.Properties;
 
@@ -48,7 +49,7 @@ namespace DataClient
                 // a non-empty stored path has gone missing.
                 if (!string.IsNullOrEmpty(Settings.Default.OutputDir))
                 {
-                    if(!firstRun) MessageBox.Show(string.Format(@"Could not find folder {0}, we have changed it to {1}", Settings.Default.OutputDir, folder));
+                    if(!firstRun) MessageBox.Show(string.Format(Constants.MessageOutputDirWasChangedStringFormat, Settings.Default.OutputDir, folder));
                 }
                 Settings.Default.OutputDir = folder;
                 Settings.Default.Save();
@@ -280,36 +281,36 @@ namespace DataClient
                                switch (programMode)
                                {
                                    case ProgramMode.AllReady:
-                                       SetLabelStatus(LabelMessageType.Ok, "Ready to download");
+                                       SetLabelStatus(LabelMessageType.Ok, Constants.LabelReadyToDownLoad);
                                        // The status strip text is set directly here; this code
                                        // already runs on the UI thread inside InvokeInUI.
-                                       tsslStatus.Text = "Ready to download";
+                                       tsslStatus.Text = Constants.StateReadyToDownLoad;
                                        OptionGroupBox.Enabled = true;
                                        break;
                                    case ProgramMode.Downloaded:
-                                       SetLabelStatus(LabelMessageType.Ok, "All files were donloaded. Now you can download new files");
-                                       tsslStatus.Text = "Downloading finished";
+                                       SetLabelStatus(LabelMessageType.Ok, Constants.LabelDownloadedFinished);
+                                       tsslStatus.Text = Constants.StateDownloadedFinished;
                                        OptionGroupBox.Enabled = true;
                                        break;
                                    case ProgramMode.Downloading:
-                                       SetLabelStatus(LabelMessageType.Ok, "Downloading. Please wait...");
-                                       tsslStatus.Text = "Downloading. Please wait...";
+                                       SetLabelStatus(LabelMessageType.Ok, Constants.LabelDownLoading);
+                                       tsslStatus.Text = Constants.StateDownLoading;
                                        OptionGroupBox.Enabled = false;
                                        break;
                                    case ProgramMode.PreparingDataParamsSettingKeyAndOutputDirectory:
-                                       SetLabelStatus(LabelMessageType.Error, "Please activate the program");
+                                       SetLabelStatus(LabelMessageType.Error, Constants.LabelNotSettedKeyOrDir);
                                        OptionGroupBox.Enabled = true;
                                        break;
                                    case ProgramMode.PreparingDataParamsChoosingBroker:
-                                       SetLabelStatus(LabelMessageType.Error, "Please choose a broker");
+                                       SetLabelStatus(LabelMessageType.Error, Constants.LabelChooseBroker);
                                        OptionGroupBox.Enabled = true;
                                        break;
                                    case ProgramMode.PreparingDataParamsChoosingSymbol:
-                                       SetLabelStatus(LabelMessageType.Error, "Please choose a symbol");
+                                       SetLabelStatus(LabelMessageType.Error, Constants.LabelChooseSymbol);
                                        OptionGroupBox.Enabled = true;
                                        break;
                                    case ProgramMode.PreparingDataParamsChoosingDataType:
-                                       SetLabelStatus(LabelMessageType.Error, "Please choose a data type");
+                                       SetLabelStatus(LabelMessageType.Error, Constants.LabelChooseDataType);
                                        OptionGroupBox.Enabled = true;
                                        break;
                                }
@@ -647,7 +648,7 @@ namespace DataClient
                 }
                 else
                 {
-                    MessageBox.Show(@"Please check your output folder");
+                    MessageBox.Show(Constants.MessageCheckOutputFolder);
                 }
             }
         }
