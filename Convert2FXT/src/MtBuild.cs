@@ -40,18 +40,17 @@ namespace Convert2FXT
                 foreach (string file in files)
                 {
                     string fileName = Path.GetFileName(file);
-                    if (fileName.Contains("FXTConverterHelper"))
+                    if (fileName.Contains(Consts.ConverterExpertName))
                     {
                         // The pattern takes the 1 to 7 digits between the helper name and ".ex4",
                         // so "FXTConverterHelper1220.ex4" yields 1220; the unescaped dot matches
                         // any character.
-                        string value1 = Regex.Match(fileName,
-                           string.Format("(?<={0})[0-9]{1}{2},{3}{4}(?=.ex4)", "FXTConverterHelper", '{', 1,7, '}')).Value;
+                        string build = Regex.Match(fileName, "(?<=" + Consts.ConverterExpertName + ")[0-9]{1,7}(?=.ex4)").Value;
                         // Names containing the helper text without a digit run before the
                         // extension are skipped.
-                        if (!string.IsNullOrEmpty(value1))
+                        if (!string.IsNullOrEmpty(build))
                         {
-                            res.Add(int.Parse(value1));
+                            res.Add(int.Parse(build));
                         }
                     }
                 }
