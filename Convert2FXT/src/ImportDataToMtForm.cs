@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Threading;
 using ForexTesterSoftware.Lib;
-using ForexTesterSoftware.Lib.Experts;
 using ForexTesterSoftware.Lib.UserControls;
 using Ionic.Zip;
 
@@ -389,17 +388,15 @@ namespace Convert2FXT
       {
         if (File.Exists(Path.Combine(terminalPath, "terminal.exe")))
         {
-          var mtFolder = terminalPath;
           try
           {
-            string mtHistoryFolder = Terminal.MtHistoryPath(mtFolder);
-            string Folder = mtHistoryFolder;
+            string mtHistoryFolder = Terminal.MtHistoryPath(terminalPath);
 
             if (selectedSymbolsMode == SelectedSymbolsMode.SelectedSymbols)
-              symbolsFile = Path.Combine(Folder, "symbols.sel");
+              symbolsFile = Path.Combine(mtHistoryFolder, "symbols.sel");
             else
             if (selectedSymbolsMode == SelectedSymbolsMode.AllSymbols)
-              symbolsFile = Path.Combine(Folder, "symbols.raw");
+              symbolsFile = Path.Combine(mtHistoryFolder, "symbols.raw");
 
             if (File.Exists(symbolsFile))
             { 
@@ -607,7 +604,7 @@ namespace Convert2FXT
       Invoke((Action)(() => toolStripStatusLabel1.Text = Consts.StateLaunchingMetatrader));
       var mt4 = new Terminal(TerminalPath);
       var chart = mt4.CreateNewChart(Consts.ConverterChartFileName);
-      chart.Expert = (Expert)expert;
+      chart.Expert = expert;
       chart.Symbol = mt4.GetSymbolFromDefaultChart();
       chart.Period = 1;
       mt4.Charts.Add(chart);
@@ -617,27 +614,23 @@ namespace Convert2FXT
 
     private FXTConverterHelperExpert GetExpertHeader()
     {
-      FXTConverterHelperExpert expert;
       FXTConverterHelperExpert expertForMtInfo = new FXTConverterHelperExpert(ConverterExpertName);
       expertForMtInfo.GetHeader = true;
       expertForMtInfo.Patch = false;
       expertForMtInfo.GetHeaderFilename = Consts.MtInfoFile;
-      expert = expertForMtInfo;
-      return expert;
+      return expertForMtInfo;
     }
 
     private FXTConverterHelperExpert GetExpertPatch()
     {
-      FXTConverterHelperExpert expert;
       FXTConverterHelperExpert expertFxtPatch = new FXTConverterHelperExpert(ConverterExpertName);
       expertFxtPatch.GetHeader = false;
       expertFxtPatch.Patch = true;
       expertFxtPatch.PatchUseRealSpread = rbUseRealSpread.Checked;
-      expert = expertFxtPatch;
       // M1 imports let the patch overwrite the existing .fxt file.
       if (_currentDataType == DataTypes.M1)
-        expert.PatchNoFxtOverwrite = false;
-      return expert;
+        expertFxtPatch.PatchNoFxtOverwrite = false;
+      return expertFxtPatch;
     }
 
     private bool CopyConverterExpert(string expertFileName)
@@ -795,7 +788,7 @@ namespace Convert2FXT
       {
         try
         {
-          var fileInfo = InputFileInfo.GetInputFileInfo(InputFile);
+          InputFileInfo.GetInputFileInfo(InputFile);
           return true;
         }
         catch

@@ -20,8 +20,7 @@ namespace DataClient
         {
             // An unescaped '#' would start a URL fragment and drop the rest of the query, for
             // example after a symbol code containing '#'.
-            string temp = url.Replace("#", "%23");            // fix bug 
-            return ServerHost + temp;
+            return ServerHost + url.Replace("#", "%23");
         }
 
         public bool ProcessingDone { get; set; }

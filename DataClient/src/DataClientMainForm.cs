@@ -112,8 +112,7 @@ namespace DataClient
         {
             if (row.Tag != null)
             {
-                var dataFileInfo = (FileNameInfo)row.Tag;
-                return dataFileInfo;
+                return (FileNameInfo)row.Tag;
             }
             return null;
         }
@@ -544,8 +543,7 @@ namespace DataClient
                     {
                         // An unknown column name makes the Columns indexer return null, so the
                         // Index access throws rather than returning -1.
-                        var index = dgvFiles.Columns[columnName].Index;
-                        return index;
+                        return dgvFiles.Columns[columnName].Index;
                     }
                 }
             }
@@ -658,9 +656,8 @@ namespace DataClient
         private void RemoveRowsOfMissingFiles()
         {
             var removedRows = new List<DataGridViewRow>();
-            foreach (var o in dgvFiles.Rows)
+            foreach (DataGridViewRow row in dgvFiles.Rows)
             {
-                var row = (DataGridViewRow)o;
                 if (row.Tag != null)
                     if (((FileNameInfo)row.Tag).FilePath != null)
                         if (((FileNameInfo)row.Tag).FilePath.Length > 0)
@@ -765,9 +762,8 @@ namespace DataClient
             // it to keep the form in Downloading mode.
             get
             {
-                foreach (var o in dgvFiles.Rows)
+                foreach (DataGridViewRow row in dgvFiles.Rows)
                 {
-                    var row = (DataGridViewRow)o;
                     var dataFileInfo = ExtractRowTag(row);
                     if (dataFileInfo != null)
                     {

@@ -159,42 +159,30 @@ namespace DataClient
                 {
                     // Each lambda captures date; since C# 5 every foreach iteration has its own
                     // variable, so each work item downloads its own sub-range.
-                    WaitCallback cbTick = null;
-                    WaitCallback cbM1 = null;
                     if (getTick)
                     {
-                        if (cbTick == null)
-                            cbTick = x => DownloadFile(MakeDataUrl(date, broker, symbol, "1"), MakeDestName(rootFolder, date, broker, symbol, "Tick"));
-                        ThreadPool.QueueUserWorkItem(cbTick);
+                        ThreadPool.QueueUserWorkItem(x => DownloadFile(MakeDataUrl(date, broker, symbol, "1"), MakeDestName(rootFolder, date, broker, symbol, "Tick")));
                     }
                     if (getM1)
                     {
-                        if (cbM1 == null)
-                            cbM1 = x => DownloadFile(MakeDataUrl(date, broker, symbol, "2"), MakeDestName(rootFolder, date, broker, symbol, "M1"));
-                        ThreadPool.QueueUserWorkItem(cbM1);
+                        ThreadPool.QueueUserWorkItem(x => DownloadFile(MakeDataUrl(date, broker, symbol, "2"), MakeDestName(rootFolder, date, broker, symbol, "M1")));
                     }
                 }
 
             }
             else
             {
-                WaitCallback cbTick = null;
-                WaitCallback cbM1 = null;
                 DateRange dateRange = new DateRange { StartDate = dateStart, EndDate = dateEnd };
                 ThreadPool.SetMinThreads(1, 1);
                 ThreadPool.SetMaxThreads(1, 1);
                 if (getTick)
                 {
-                    if (cbTick == null)
-                        cbTick = x => DownloadFile(MakeDataUrl(dateRange, broker, symbol, "1"), MakeDestName(rootFolder, dateRange, broker, symbol, "Tick"));
-                    ThreadPool.QueueUserWorkItem(cbTick);
+                    ThreadPool.QueueUserWorkItem(x => DownloadFile(MakeDataUrl(dateRange, broker, symbol, "1"), MakeDestName(rootFolder, dateRange, broker, symbol, "Tick")));
                 }
 
                 if (getM1)
                 {
-                    if (cbM1 == null)
-                        cbM1 = x => DownloadFile(MakeDataUrl(dateRange, broker, symbol, "2"), MakeDestName(rootFolder, dateRange, broker, symbol, "M1"));
-                    ThreadPool.QueueUserWorkItem(cbM1);
+                    ThreadPool.QueueUserWorkItem(x => DownloadFile(MakeDataUrl(dateRange, broker, symbol, "2"), MakeDestName(rootFolder, dateRange, broker, symbol, "M1")));
                 }
             }
         }
