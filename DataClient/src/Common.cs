@@ -82,7 +82,7 @@ namespace DataClient
             {
                 disk.Get();
                 hwid = disk["VolumeSerialNumber"].ToString();
-            } // using the GIVEN USING to dispose of disk
+            }
 
             return hwid;
         }

@@ -1,8 +1,3 @@
-#define Client
-using System;
-using System.Windows.Forms;
-using System.IO.IsolatedStorage;
-using System.Management;
 namespace DataClient
 {
     public class FileNameInfo
