@@ -914,9 +914,11 @@ namespace Convert2FXT
 
     private void MtFoldersUc1MtFolderValidChanged(bool isMtFolderValid)
     {
-      if (isMtFolderValid) Config.Instance.MtFolderPath = mtFoldersUc1.SelectedMtFolder;
       if (isMtFolderValid)
+      {
+        Config.Instance.MtFolderPath = mtFoldersUc1.SelectedMtFolder;
         RefreshSymbols();
+      }
       ChangeButtonImportState();
     }
 
