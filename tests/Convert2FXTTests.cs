@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Convert2FXT;
 using ForexTesterSoftware.Lib.UserControls;
@@ -207,13 +206,8 @@ namespace Tests
             var form = new ImportDataToMtForm(FxtConverterTests.WriteDataFile("EURUSD,20240201,000000,1.1005,1.1020,1.1001,1.1015,4\n"));
             form.Show();
             Application.DoEvents();
-            ((MtFoldersUc)form.Controls.Find("mtFoldersUc1", true)[0]).Text = mt4;
+            FormParts.Find<MtFoldersUc>(form, "mtFoldersUc1").Text = mt4;
             return form;
-        }
-
-        private static void Call(ImportDataToMtForm form, string method, params object[] arguments)
-        {
-            typeof(ImportDataToMtForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, arguments);
         }
 
         [Fact]
@@ -225,7 +219,7 @@ namespace Tests
             using (var closer = new DialogCloser(form))
             {
                 // As the import thread runs it.
-                Call(form, "ConvertToFxt");
+                FormParts.Call(form, "ConvertToFxt");
                 // "Cant move files into your Metatrader.", then the cancel message.
                 Assert.Equal(2, closer.Closed);
             }
@@ -241,9 +235,9 @@ namespace Tests
             using (var form = ShowDialogOn(mt4))
             using (var closer = new DialogCloser(form))
             {
-                Call(form, "BtnStartConvertClick", null, EventArgs.Empty);
-                Assert.False(form.Controls.Find("progressBar1", true)[0].Visible);
-                Assert.True(form.Controls.Find("btnStartConvert", true)[0].Enabled);
+                FormParts.Call(form, "BtnStartConvertClick", null, EventArgs.Empty);
+                Assert.False(FormParts.Find<ProgressBar>(form, "progressBar1").Visible);
+                Assert.True(FormParts.Find<Button>(form, "btnStartConvert").Enabled);
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommonLibrary;
@@ -135,11 +134,6 @@ namespace Tests
 
     public class DataClientMainFormTests
     {
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void FirstStartWithTheServerDownAsksForTheKeyAndStillOpens()
         {
@@ -161,12 +155,12 @@ namespace Tests
             using (var form = new DataClientMainForm())
             {
                 Common.ServerHost = string.Format("http://127.0.0.1:{0}/", server.Port);
-                typeof(DataClientMainForm).GetMethod("Connect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
-                Find<ComboBox>(form, "cbxBroker").SelectedIndex = 0;
-                Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 0;
-                Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 1;
+                FormParts.Call(form, "Connect");
+                FormParts.Find<ComboBox>(form, "cbxBroker").SelectedIndex = 0;
+                FormParts.Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 0;
+                FormParts.Find<ComboBox>(form, "cbxSymbol").SelectedIndex = 1;
 
-                foreach (var picker in new[] { Find<DateTimePicker>(form, "dateStartPicker"), Find<DateTimePicker>(form, "dateEndPicker") })
+                foreach (var picker in new[] { FormParts.Find<DateTimePicker>(form, "dateStartPicker"), FormParts.Find<DateTimePicker>(form, "dateEndPicker") })
                     Assert.Equal(new[] { new DateTime(2024, 6, 1), new DateTime(2024, 6, 3) }, new[] { picker.MinDate, picker.MaxDate });
             }
             Settings.Default.Key = "";

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -23,6 +24,22 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
+        }
+    }
+
+    /// <summary>
+    /// Reaches a form's controls and private methods as the form itself uses them.
+    /// </summary>
+    internal static class FormParts
+    {
+        public static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        public static void Call(Form form, string method, params object[] arguments)
+        {
+            form.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, arguments);
         }
     }
 
